@@ -197,12 +197,14 @@ public class AdminForm : Form
                 }
 
                 addToDataGridView(d.Object);
+                if (d.Object is Stem) dataGridViews[3].Sort(dataGridViews[3].Columns[1], System.ComponentModel.ListSortDirection.Ascending);
                 checkStuff();
             }
             catch (Exception ex)
             {
                 MessageBox.Show(Locale.FormatString("ErrorX", ex.Message), "Test Taker Engine", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+            finally { d.Dispose(); }
         };
 
         editButton.Size = newButton.Size;
@@ -281,12 +283,14 @@ public class AdminForm : Form
                 }
 
                 editDataGridViewRow(row, d.Object);
+                if (d.Object is Stem) dataGridViews[3].Sort(dataGridViews[3].Columns[1], System.ComponentModel.ListSortDirection.Ascending);
             }
             catch (Exception ex)
             {
                 MessageBox.Show(Locale.FormatString("ErrorX", ex.Message), "Test Taker Engine", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 _Shown(null, EventArgs.Empty); 
             }
+            finally { d.Dispose(); }
         };
 
         deleteButton.Size = editButton.Size;

@@ -185,6 +185,7 @@ public class TestForm : Form {
                     Program.User.Password = Crypto.Hash64((string)IO.Object);
                     Host.UpdateUser(Program.User);
                 }
+                IO.Dispose();
                 return;
             }
 

@@ -417,6 +417,9 @@ namespace Weldalia.TestMaker
 				sqlCommand.Parameters.Add("@Status", DbType.Int64).Value = stem.Status;
 				sqlCommand.Parameters.Add("@Flags", DbType.Int64).Value = stem.Flags;
 				sqlCommand.ExecuteNonQuery();
+				
+				sqlCommand.CommandText = "SELECT last_insert_rowid()";
+				stem.Id = (long)sqlCommand.ExecuteScalar();
 			}
 			finally
 			{

@@ -6,7 +6,7 @@ namespace Weldalia.TestMaker
 	public class Stem
 	{
 		private long id;
-		public long Id { get { return id; } }
+		public long Id { get { return id; } set { id = value; } }
 		
 		private long testId;
 		public long TestId { get { return testId; } set { testId = value; } }
