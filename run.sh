@@ -1,11 +1,13 @@
 #!/usr/bin/env bash
-# Installs what is missing (mono-complete, xvfb), builds, then runs the tests ("bash run.sh test")
+# Installs what is missing (mono-complete, xvfb, xauth, libsqlite3-0), builds, then runs the tests ("bash run.sh test")
 # or starts the program on the current display ("bash run.sh start").
 set -e
 cd "$(dirname "$0")"
 need=""
 command -v mono >/dev/null || need="$need mono-complete"
 command -v xvfb-run >/dev/null || need="$need xvfb"
+command -v xauth >/dev/null || need="$need xauth"
+/sbin/ldconfig -p | grep -q libsqlite3.so.0 || need="$need libsqlite3-0"
 if [ -n "$need" ]; then
   sudo=""; [ "$(id -u)" = 0 ] || sudo=sudo
   $sudo apt-get update -q
