@@ -179,7 +179,7 @@ public class AdminTests : UiTest
 
     static string[] Log(AdminForm form)
     {
-        return Items(form, 0).Select((o, i) => (string)Grid(form, 0).Rows[i].Cells[1].Value).ToArray();
+        return Grid(form, 0).Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToArray();
     }
 
     [Fact]

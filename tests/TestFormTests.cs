@@ -38,11 +38,6 @@ public class TestFormTests : UiTest
         return Ui.Field<Label>(form, label).Text;
     }
 
-    static Score LastScore(Test test)
-    {
-        return test.Scores.Last();
-    }
-
     [Fact]
     public void PasswordChangeTakesEffectAtTheNextLogin()
     {
@@ -106,7 +101,7 @@ public class TestFormTests : UiTest
             Assert.Equal(new[] { "Finish the test?" }, Ui.Run(() => Ui.Click(form, "nextButton"), DialogResult.No));
             Assert.Equal("Q3", Text(form, "questLabel"));
             Ui.Run(() => Ui.Click(form, "nextButton"), DialogResult.Yes);
-            Score score = LastScore(test);
+            Score score = test.Scores.Last();
             Assert.Equal(new object[] { user.Id, 5L, 10L, "Finished" }, new object[] { score.UserId, score.Marks, score.Total, score.FlagText });
             Assert.Equal("Score: 5 out of 10", Ui.Field<Panel>(form, "bodyPanel").Controls[0].Text);
             Ui.Click(form, "nextButton");
@@ -139,7 +134,7 @@ public class TestFormTests : UiTest
             Assert.Equal(new[] { "Do you really want to quit?" }, Ui.Run(() => Ui.Click(form, "quitButton"), DialogResult.No));
             Assert.Empty(quit.Scores);
             Ui.Run(() => Ui.Click(form, "quitButton"), DialogResult.Yes);
-            Assert.Equal("Terminated", LastScore(quit).FlagText);
+            Assert.Equal("Terminated", quit.Scores.Last().FlagText);
             Assert.True(form.Visible);
         }
         using (TestForm form = Start(late))
@@ -150,7 +145,7 @@ public class TestFormTests : UiTest
             {
                 while (Ui.Field<object>(form, "timer") != null) { Application.DoEvents(); Thread.Sleep(20); }
             }, DialogResult.OK));
-            Score score = LastScore(late);
+            Score score = late.Scores.Last();
             Assert.Equal(new object[] { 5L, 10L, "TimedUp" }, new object[] { score.Marks, score.Total, score.FlagText });
             Assert.Equal("Score: " + (0.5).ToString("P0"), Ui.Field<Panel>(form, "bodyPanel").Controls[0].Text);
         }

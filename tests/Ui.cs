@@ -21,7 +21,6 @@ public abstract class UiTest
 // modal message box or dialog that opens, in order, from a timer.
 static class Ui
 {
-
     public static T Show<T>(T form) where T : Form
     {
         form.Show();
@@ -89,8 +88,6 @@ static class Ui
             ((Button)d.AcceptButton).PerformClick();
         };
     }
-
-    public static readonly Action<Form> Cancel = d => ((Button)d.CancelButton).PerformClick();
 
     // Logs in through LoginForm; Program.User tells who got in. Returns the messages shown.
     public static List<string> Login(string username, string password, params object[] replies)
