@@ -13,11 +13,12 @@ if [ -n "$need" ]; then
   $sudo apt-get update -q
   DEBIAN_FRONTEND=noninteractive $sudo apt-get install -y -q $need
 fi
-dotnet build tests -c Release -nologo -v q
 if [ "${1:-test}" = start ]; then
+  dotnet build src -c Release -nologo -v q
   cd src/bin/Release/net48
   exec mono TestMaker.exe
 fi
+dotnet build tests -c Release -nologo -v q
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 exec xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
   tests/bin/Release/net48/TestMaker.Tests.dll -noappdomain
