@@ -236,6 +236,12 @@ public class AdminForm : Form
                             if (d.Object is User) Weldalia.Utils.Crypto.Serialize(Host.Users, d.Name);
                             else if (d.Object is Test) Weldalia.Utils.Crypto.Serialize(Host.Tests, d.Name);
                             else if (d.Object is Stem) Weldalia.Utils.Crypto.Serialize(Host.GetStems(0), d.Name);
+                            else if (d.Object is Score)
+                            {
+                                List<Score> scores = new List<Score>();
+                                foreach (Test test in Host.Tests) scores.AddRange(test.Scores);
+                                Weldalia.Utils.Crypto.Serialize(scores.ToArray(), d.Name);
+                            }
                             
                             addToDataGridView(Locale.GetString("Success") + ".");
                         }

@@ -183,19 +183,23 @@ public class AdminTests : UiTest
     }
 
     [Fact]
-    public void ExportedTestsAndStemsComeBackByImportAndTheLogTellsOfIt()
+    public void ExportedTestsStemsAndScoresComeBackByImportAndTheLogTellsOfIt()
     {
         var test = new Test(0, "Kept", "", 5, 1, 1, true, 0);
         int count = Host.Tests.Length + 1;
         Host.CreateTest(test);
         Host.CreateStem(new Stem(0, test.Id, 1, "Q?", "a", "b", "c", "d", 1, true, 0));
-        string tests = Path.GetTempFileName(), stems = Path.GetTempFileName(), bad = Path.GetTempFileName();
+        Host.SaveScore("2026-03-04 05:06:07", 1, test.Id, 4, 5, ScoreFlag.Terminated);
+        string tests = Path.GetTempFileName(), stems = Path.GetTempFileName(), scores = Path.GetTempFileName(), bad = Path.GetTempFileName();
         File.WriteAllText(bad, "not an export");
         using (AdminForm form = Open(0))
         {
             Ui.Run(() => Ui.Click(form, "editButton"), Port(1, tests));
             Ui.Run(() => Ui.Click(form, "editButton"), Port(2, stems));
-            Assert.Equal(new[] { "Exporting Tests to " + tests + "...", "Success.", "Exporting Stems to " + stems + "...", "Success." }, Log(form).Skip(1));
+            Ui.Run(() => Ui.Click(form, "editButton"), Port(3, scores));
+            Assert.Equal(new[] { "Exporting Tests to " + tests + "...", "Success.", "Exporting Stems to " + stems + "...", "Success.",
+                "Exporting Scores to " + scores + "...", "Success." }, Log(form).Skip(1));
+            foreach (Score score in Host.Tests.SelectMany(t => t.Scores)) Host.DeleteScore(score.Id);
             Ui.Field<TabControl>(form, "tabControl").SelectedIndex = 2;
             Grid(form, 2).SelectAll();
             Ui.Run(() => Ui.Click(form, "deleteButton"), DialogResult.Yes);
@@ -204,6 +208,7 @@ public class AdminTests : UiTest
             Ui.Field<TabControl>(form, "tabControl").SelectedIndex = 0;
             Ui.Run(() => Ui.Click(form, "newButton"), Port(1, tests));
             Ui.Run(() => Ui.Click(form, "newButton"), Port(2, stems));
+            Ui.Run(() => Ui.Click(form, "newButton"), Port(3, scores));
             Assert.Contains("Importing Kept...", Log(form));
             Assert.Contains("Importing Q?...", Log(form));
             Assert.Contains("Imported " + count + " items.", Log(form));
@@ -211,6 +216,9 @@ public class AdminTests : UiTest
             Assert.Contains(kept, TestList(form, 0).Items.Cast<object>());
             TestList(form, 0).SelectedItem = kept;
             Assert.Equal(new[] { "Q?" }, Items(form, 3).Select(o => o.ToString()));
+            TestList(form, 1).SelectedItem = kept;
+            Assert.Equal(new object[] { "2026-03-04 05:06:07", "Administrator", 4L, 5L, "Terminated" },
+                Assert.Single(Grid(form, 4).Rows.Cast<DataGridViewRow>()).Cells.Cast<DataGridViewCell>().Skip(1).Select(c => c.Value));
             Ui.Run(() => Ui.Click(form, "newButton"), Port(0, bad));
             Assert.StartsWith("Error: ", Log(form).Last());
             Ui.Click(form, "deleteButton");
