@@ -26,9 +26,8 @@ public static class Program
 
     public static void Open(string dataSource)
     {
-        bool isNew = !File.Exists(dataSource);
         Host.DataSource = dataSource;
-        if (!isNew) return;
+        if (File.Exists(dataSource)) return;
 
         using (StreamReader reader = new StreamReader(typeof(Program).Assembly.GetManifestResourceStream("Schema.sql")))
         using (SQLiteCommand command = new SQLiteCommand(reader.ReadToEnd(), Host.SQLiteConnection))
