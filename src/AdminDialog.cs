@@ -578,6 +578,7 @@ public class AdminDialog : Form {
         fileTextBox.Text = fileDlg.FileName;
         okButton.Enabled = (itemCombo.SelectedIndex >= 0);
       }
+      fileDlg.Dispose();
     };
     fileTextBox = new TextBox {ReadOnly = true,
                                Size = new Size(fileButton.Left-fileLabel.Right-5,

@@ -210,10 +210,12 @@ public class AdminForm : Form
         editButton.Size = newButton.Size;
         editButton.Click += (s, e) =>            
         {
+            DataGridViewSelectedRowCollection rows = dataGridViews[tabControl.SelectedIndex].SelectedRows;
+            if (rows.Count == 0 && tabControl.SelectedIndex > 0) return;
             AdminDialog d = new AdminDialog();
 
-            DataGridViewRow row = dataGridViews[tabControl.SelectedIndex].SelectedRows[0];
-            d.Object = row.Cells[0].Value;
+            DataGridViewRow row = rows.Count > 0 ? rows[0] : null;
+            d.Object = row?.Cells[0].Value;
 
             try
             {

@@ -57,7 +57,7 @@ public class LoginForm : Form
         langComboBox.Size = passTextBox.Size;
         langComboBox.Items.AddRange(new string[] { "English", "Español", "Français" });
         langComboBox.SelectedIndexChanged += (s, e) => { Program.Locale = langComboBox.SelectedIndex == 0 ? "en" : langComboBox.SelectedIndex == 1 ? "es" : "fr"; _Load(this, EventArgs.Empty); };
-        langComboBox.SelectedIndex = Program.Locale == "en" ? 0 : 1;
+        langComboBox.SelectedIndex = Program.Locale == "en" ? 0 : Program.Locale == "fr" ? 2 : 1;
 
         okButton.Size = new Size(90, 26);
         okButton.Location = new Point(langComboBox.Right - (okButton.Width * 2 + 10), langLabel.Bottom + 15);

@@ -59,6 +59,8 @@ public class AdminTests : UiTest
         using (AdminForm form = Open(1))
         {
             User listed = Items(form, 1).Cast<User>().Single(u => u.Id == dora.Id);
+            Grid(form, 1).ClearSelection();
+            Assert.Empty(Ui.Run(() => Ui.Click(form, "editButton")));
             Select(form, 1, listed);
             Ui.Run(() => Ui.Click(form, "editButton"), Ui.Fill("Dora B", null, null, 0));
             Ui.Login("dora", "pw");
@@ -194,6 +196,7 @@ public class AdminTests : UiTest
         File.WriteAllText(bad, "not an export");
         using (AdminForm form = Open(0))
         {
+            Grid(form, 0).ClearSelection();
             Ui.Run(() => Ui.Click(form, "editButton"), Port(1, tests));
             Ui.Run(() => Ui.Click(form, "editButton"), Port(2, stems));
             Ui.Run(() => Ui.Click(form, "editButton"), Port(3, scores));

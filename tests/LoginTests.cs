@@ -45,6 +45,8 @@ public class LoginTests : UiTest
                 languages.SelectedIndex = 2;
                 Assert.Equal("Mot de passe:", Ui.Field<Label>(form, "passLabel").Text);
             }
+            using (LoginForm form = Ui.Show(new LoginForm()))
+                Assert.Equal(2, Ui.Field<ComboBox>(form, "langComboBox").SelectedIndex);
             using (AdminForm admin = Ui.Show(new AdminForm()))
                 Assert.Equal("Utilisateurs", Ui.Field<TabPage[]>(admin, "tabPages")[1].Text);
             Assert.Equal("Le champ Nom ne peut pas être vide.", Locale.FormatString("XFieldCannotBeBlank", "Nom"));
