@@ -198,7 +198,7 @@ public class AdminForm : Form
 
                 addToDataGridView(d.Object);
                 if (d.Object is Stem) dataGridViews[3].Sort(dataGridViews[3].Columns[1], System.ComponentModel.ListSortDirection.Ascending);
-                checkStuff();
+                enableButtons();
             }
             catch (Exception ex)
             {
@@ -353,14 +353,14 @@ public class AdminForm : Form
                     } break;
             }
 
-            checkStuff();
+            enableButtons();
         };
 
         closeButton.Text = Locale.GetString("Close");
         closeButton.Size = deleteButton.Size;
         closeButton.Click += (s, e) => { Close(); };
 
-        tabControl.SelectedIndexChanged += (s, e) => checkStuff2();
+        tabControl.SelectedIndexChanged += (s, e) => updateButtons();
 
         Load += _Load;
         Shown += _Shown;
@@ -404,7 +404,7 @@ public class AdminForm : Form
         {
             deleteButton.PerformClick();
             dataGridViews[0].Select();
-            checkStuff2();
+            updateButtons();
         }
     }
 
@@ -455,7 +455,7 @@ public class AdminForm : Form
                 addToDataGridView(score);
         }
 
-        checkStuff();
+        enableButtons();
     }
 
     void addToDataGridView(object obj)
@@ -550,7 +550,7 @@ public class AdminForm : Form
         }
     }
 
-    void checkStuff()
+    void enableButtons()
 	{
         int i = tabControl.SelectedIndex;
 		editButton.Enabled = deleteButton.Enabled = i == 0 || (dataGridViews[i].Rows.Count > 0);
@@ -562,9 +562,9 @@ public class AdminForm : Form
         else if (!newButton.Enabled) newButton.Enabled = true; 
 	}
 
-    void checkStuff2()
+    void updateButtons()
     {
-        checkStuff();
+        enableButtons();
         if (tabControl.SelectedIndex == 0)
         {
             newButton.Text = Locale.GetString("Import");
