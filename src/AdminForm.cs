@@ -269,7 +269,7 @@ public class AdminForm : Form
                         if (d.ShowDialog(this) != DialogResult.OK) return;
                         Host.UpdateTest((Test)d.Object);
 
-                        for (int i = 0; i < 2; i++)
+                        for (int i = 0; i < testComboBoxes.Length; i++)
                         {
                             if (d.Object.Equals(testComboBoxes[i].SelectedItem))
                                 dataGridViews[i + 3].Rows.Clear();
@@ -330,7 +330,7 @@ public class AdminForm : Form
                         Host.DeleteTest(test.Id);
                         dataGridViews[i].Rows.Remove(row);
 
-                        for (int j = 0; j < 2; j++)
+                        for (int j = 0; j < testComboBoxes.Length; j++)
                         {
                             if (test.Equals(testComboBoxes[j].SelectedItem))
                                 dataGridViews[i + j + 1].Rows.Clear();
@@ -487,7 +487,7 @@ public class AdminForm : Form
                     t.Status ? enabled : disabled
                 });
 
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < testComboBoxes.Length; i++)
                 testComboBoxes[i].Items.Add(t);
             return;
         }
