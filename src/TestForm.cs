@@ -175,17 +175,17 @@ public class TestForm : Form {
             // Before a test starts, this button changes the password. After StartTest it becomes
             // the unanswered-count review.
             if (test == null) {
-                AdminDialog IO = new AdminDialog() {
+                AdminDialog dialog = new AdminDialog() {
                     Text = Locale.GetString("ChangePassword"),
                     Object = "PASS",
                 };
-                if (IO.ShowDialog(this) == DialogResult.OK) {
+                if (dialog.ShowDialog(this) == DialogResult.OK) {
                     // Only the hash of the new password is stored on the user before the update is
                     // sent to Host.
-                    Program.User.Password = Crypto.Hash64((string)IO.Object);
+                    Program.User.Password = Crypto.Hash64((string)dialog.Object);
                     Host.UpdateUser(Program.User);
                 }
-                IO.Dispose();
+                dialog.Dispose();
                 return;
             }
 
