@@ -237,7 +237,7 @@ public class AdminDialog : Form {
     // Maximum is raised before Value is assigned, because a value above the default maximum of 100
     // would throw. Minimum comes after, so a stored 0 is shown and saved as 1.
     sizeNumUD.Maximum = int.MaxValue;
-    sizeNumUD.Value = (decimal) test.Size;
+    sizeNumUD.Value = test.Size;
     sizeNumUD.Minimum = 1;
     sizeNumUD.Size = new Size(infoTextBox.Width, sizeLabel.Height);
     sizeNumUD.Location = new Point(sizeLabel.Right, sizeLabel.Top);
@@ -250,7 +250,7 @@ public class AdminDialog : Form {
 
     markNumUD.Name = Locale.GetString("MarkPerStem");
     markNumUD.Maximum = int.MaxValue;
-    markNumUD.Value = (decimal) test.MarkPerStem;
+    markNumUD.Value = test.MarkPerStem;
     markNumUD.Minimum = 1;
     markNumUD.Size = sizeNumUD.Size;
     markNumUD.Location = new Point(markLabel.Right, markLabel.Top);
@@ -263,7 +263,7 @@ public class AdminDialog : Form {
 
     durationNumUD.Name = Locale.GetString("Duration");
     durationNumUD.Maximum = int.MaxValue;
-    durationNumUD.Value = (decimal) test.Duration;
+    durationNumUD.Value = test.Duration;
     durationNumUD.Minimum = 1;
     durationNumUD.Size = sizeNumUD.Size;
     durationNumUD.Location = new Point(durationLabel.Right, durationLabel.Top);
@@ -382,7 +382,7 @@ public class AdminDialog : Form {
                             Size = new Size(100, 22), Location = new Point(15, 15)};
     indexNumUD = new NumericUpDown {Name = Locale.GetString("Index"),
                                     Maximum = int.MaxValue,
-                                    Value = (decimal) stem.Index, Minimum = 1,
+                                    Value = stem.Index, Minimum = 1,
                                     Size = new Size(ClientSize.Width-(indexLabel.Width+30), 10),
                                     Location = new Point(indexLabel.Right, indexLabel.Top)};
     indexLabel.Text = indexNumUD.Name+":";
@@ -422,7 +422,7 @@ public class AdminDialog : Form {
                              Location = new Point(indexLabel.Left,
                                                   optLabels[3].Bottom+10)};
     answerNumericUpDown = new NumericUpDown {Name = Locale.GetString("Answer"),
-                                             Value = (decimal) stem.Answer,
+                                             Value = stem.Answer,
                                              Minimum = 1, Maximum = 4,
                                              Size = indexNumUD.Size,
                                              Location = new Point(answerLabel.Right, answerLabel.Top)};
@@ -451,9 +451,7 @@ public class AdminDialog : Form {
       // Index 0 checks the question, and indexes 1 to 4 map to optTextBoxes[i-1]. That is why the
       // bound is <=, not <.
       for (int i=0; i<=optTextBoxes.Length; i++) {
-        // The cast to Control gives both branches of the conditional one type, so the question box
-        // and the option boxes can share a variable.
-        var ctlToFocus = (i==0 ? (Control) questTextBox : optTextBoxes[i-1]);
+        var ctlToFocus = (i==0 ? questTextBox : optTextBoxes[i-1]);
         if (ctlToFocus.Text.Trim() == "") {
           MessageBox.Show(Locale.FormatString("XFieldCannotBeBlank", ctlToFocus.Name),
                           "Test Taker Engine", MessageBoxButtons.OK,
