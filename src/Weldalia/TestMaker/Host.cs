@@ -158,7 +158,7 @@ namespace Weldalia.TestMaker
 			return (Test[])arrayList.ToArray(typeof(Test));
 		}
 		
-		public static Stem[] GetStems(long id)
+		public static Stem[] GetStems(long testId)
 		{
 			SQLiteCommand sqlCommand = null;
 			SQLiteDataReader sqlDataReader = null;
@@ -170,10 +170,10 @@ namespace Weldalia.TestMaker
 				sqlCommand = new SQLiteCommand(SQLiteConnection);
 				sqlCommand.CommandText = "SELECT [Id], [TestId], [Index], [Question], [Option1], [Option2], [Option3], [Option4], [Answer], [Status], [Flags] FROM [Stem]";
 				
-				if (id > 0)
+				if (testId > 0)
 				{
 					sqlCommand.CommandText += " WHERE [TestId] = @TestID";
-					sqlCommand.Parameters.Add("@TestID", DbType.Int64).Value = id;
+					sqlCommand.Parameters.Add("@TestID", DbType.Int64).Value = testId;
 				}
 				
 				sqlCommand.CommandText += " ORDER BY [Index] ASC";
@@ -193,7 +193,7 @@ namespace Weldalia.TestMaker
 			return (Stem[])arrayList.ToArray(typeof(Stem));
 		}
 		
-		public static Score[] GetScores(long id)
+		public static Score[] GetScores(long testId)
 		{
 			SQLiteCommand sqlCommand = null;
 			SQLiteDataReader sqlDataReader = null;
@@ -204,7 +204,7 @@ namespace Weldalia.TestMaker
 			{
 				sqlCommand = new SQLiteCommand(SQLiteConnection);
 				sqlCommand.CommandText = "SELECT s.[Id], [Date], [UserId], [TestId], [Marks], [Total], s.[Flags], u.[Name], t.Name FROM [Score] s INNER JOIN [User] u ON s.UserId = u.Id INNER JOIN [Test] t ON s.TestId = t.Id WHERE [TestId] = @TestID ORDER BY [Date] ASC";
-				sqlCommand.Parameters.Add("@TestID", DbType.Int64).Value = id;
+				sqlCommand.Parameters.Add("@TestID", DbType.Int64).Value = testId;
 				
 				sqlDataReader = sqlCommand.ExecuteReader();
 				while (sqlDataReader.Read())
